@@ -1,0 +1,42 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+
+namespace Blog;
+
+public static class Program
+{
+    public static async Task Main(string[] args)
+    {
+        var builder = WebAssemblyHostBuilder.CreateDefault(args);
+        builder.RootComponents.Add<App>("#app");
+        builder.RootComponents.Add<HeadOutlet>("head::after");
+
+        ConfigureServices(builder.Services, builder.HostEnvironment.BaseAddress);
+
+        await builder.Build().RunAsync();
+    }
+
+    /// <summary>
+    /// The app's services; every logger writes to the browser console through ILoggingInterop.
+    /// </summary>
+    public static void ConfigureServices(IServiceCollection services, string baseAddress)
+    {
+        services.AddScoped(_ => new HttpClient { BaseAddress = new Uri(baseAddress) });
+        services.AddSingleton<IMarkdownRenderer, MarkdownRenderer>();
+        services.AddSingleton<IBlogPostFactory, BlogPostFactory>();
+        services.AddSingleton<ILoggingInterop, LoggingInterop>();
+        services.AddSingleton<IUtterancesInterop, UtterancesInterop>();
+
+        // The browser console provider takes the place of the default console one, so nothing
+        // is written twice.
+        services.AddLogging(logging => logging.ClearProviders());
+        services.AddSingleton<ILoggerProvider, BrowserConsoleLoggerProvider>();
+        services.AddSingleton(typeof(ILogger<>), typeof(BrowserConsoleLogger<>));
+        services.AddSingleton(typeof(IEventLogger<>), typeof(BrowserConsoleLogger<>));
+    }
+}

@@ -1,0 +1,11 @@
+// Page-side functions that the app calls through IJSRuntime.
+window.blog = {
+    // Follows the utteranc.es iframe's height, which it reports in { type: 'resize', height } messages.
+    utterancesResizeSubscribe: function (element) {
+        window.addEventListener('message', function (event) {
+            if (event.origin !== 'https://utteranc.es' || !event.data || event.data.type !== 'resize')
+                return;
+            element.style.height = event.data.height + 'px';
+        });
+    }
+};

@@ -1,0 +1,56 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Blog.Tests;
+
+/// <summary>
+/// A test context with the services of Program.ConfigureServices, and an HttpClient over the
+/// test files below, answered at once so that components go on on the renderer's thread.
+/// </summary>
+public class BlogContext : BunitContext
+{
+    /// <summary>
+    /// content.txt lists nine posts, 0001-post to 0009-post; post 9's image is an absolute address.
+    /// </summary>
+    public static readonly Dictionary<string, string> Files = Enumerable.Range(1, 9).ToDictionary(
+        i => $"/markdown/{i:0000}-post.md",
+        i => $"---\ntitle: Post {i}\ntopic: Topic {i}\nimg: {(i == 9 ? "https://localhost/9.png" : i + ".png")}\n---\nTeaser {i}\n<!-- </spoiler> -->\nBody {i}\n```csharp\nvar x = {i};\n```\n");
+
+    static BlogContext()
+    {
+        Files["/content.txt"] = string.Join("\n", Enumerable.Range(1, 9).Select(i => $"{i:0000}-post.md"));
+        Files["/markdown/broken.md"] = "---\nunknown: key\n---\nBody";
+    }
+
+    public List<string> Requests { get; } = new();
+
+    public BlogContext()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Program.ConfigureServices(Services, "http://localhost/");
+        Services.AddScoped(_ => new HttpClient(new FilesHandler(this)) { BaseAddress = new Uri("http://localhost/") });
+    }
+
+    private class FilesHandler : HttpMessageHandler
+    {
+        private readonly BlogContext _context;
+
+        public FilesHandler(BlogContext context) => _context = context;
+
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+        {
+            var path = request.RequestUri!.AbsolutePath;
+            _context.Requests.Add(path);
+            return Task.FromResult(Files.TryGetValue(path, out var text)
+                ? new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(text) }
+                : throw new HttpRequestException("No such file: " + path));
+        }
+    }
+}
