@@ -6,7 +6,7 @@ namespace Blog;
 
 /// <summary>
 /// Root component: routes to the pages of this assembly inside MainLayout; an unknown address
-/// shows the 404 page.
+/// shows the 404 page. LiveReload sits beside the router and renders once.
 /// </summary>
 public class App : ComponentBase
 {
@@ -22,6 +22,8 @@ public class App : ComponentBase
             found.AddAttribute(6, "DefaultLayout", typeof(MainLayout));
             found.CloseComponent();
         }));
+        builder.CloseComponent();
+        builder.OpenComponent<LiveReload>(7);
         builder.CloseComponent();
     }
 }

@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Bunit;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace Blog.Tests;
@@ -19,22 +20,27 @@ public class BlogContext : BunitContext
     /// <summary>
     /// content.txt lists nine posts, 0001-post to 0009-post; post 9's image is an absolute address.
     /// </summary>
-    public static readonly Dictionary<string, string> Files = Enumerable.Range(1, 9).ToDictionary(
+    public static readonly Dictionary<string, string> TestFiles = Enumerable.Range(1, 9).ToDictionary(
         i => $"/markdown/{i:0000}-post.md",
         i => $"---\ntitle: Post {i}\ntopic: Topic {i}\nimg: {(i == 9 ? "https://localhost/9.png" : i + ".png")}\n---\nTeaser {i}\n<!-- </spoiler> -->\nBody {i}\n```csharp\nvar x = {i};\n```\n");
 
     static BlogContext()
     {
-        Files["/content.txt"] = string.Join("\n", Enumerable.Range(1, 9).Select(i => $"{i:0000}-post.md"));
-        Files["/markdown/broken.md"] = "---\nunknown: key\n---\nBody";
+        TestFiles["/content.txt"] = string.Join("\n", Enumerable.Range(1, 9).Select(i => $"{i:0000}-post.md"));
+        TestFiles["/markdown/broken.md"] = "---\nunknown: key\n---\nBody";
     }
+
+    /// <summary>
+    /// This test's copy of the files, which it may change.
+    /// </summary>
+    public Dictionary<string, string> Files { get; } = new(TestFiles);
 
     public List<string> Requests { get; } = new();
 
     public BlogContext()
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
-        Program.ConfigureServices(Services, "http://localhost/");
+        Program.ConfigureServices(Services, "http://localhost/", new ConfigurationBuilder().Build());
         Services.AddScoped(_ => new HttpClient(new FilesHandler(this)) { BaseAddress = new Uri("http://localhost/") });
     }
 
@@ -48,7 +54,7 @@ public class BlogContext : BunitContext
         {
             var path = request.RequestUri!.AbsolutePath;
             _context.Requests.Add(path);
-            return Task.FromResult(Files.TryGetValue(path, out var text)
+            return Task.FromResult(_context.Files.TryGetValue(path, out var text)
                 ? new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(text) }
                 : throw new HttpRequestException("No such file: " + path));
         }
