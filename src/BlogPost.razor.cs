@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
@@ -6,13 +7,14 @@ namespace Blog;
 
 /// <summary>
 /// Shows one whole post: its image, topic and title as the cards show them, then its body.
-/// Renders nothing until Post is set.
+/// Renders nothing until Post is set; code blocks are highlighted after each render.
 /// </summary>
 public class BlogPost : ComponentBase
 {
     [Parameter] public Post? Post { get; set; }
 
     [Inject] private NavigationManager _navManager { get; set; } = null!;
+    [Inject] private IBlogPostsInterop _js { get; set; } = null!;
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -52,5 +54,11 @@ public class BlogPost : ComponentBase
         builder.CloseElement();
 
         builder.CloseElement();
+    }
+
+    protected override async Task OnAfterRenderAsync(bool firstRender)
+    {
+        await base.OnAfterRenderAsync(firstRender).ConfigureAwait(false);
+        await _js.RenderHighlightAsync().ConfigureAwait(false);
     }
 }

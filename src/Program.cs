@@ -34,6 +34,7 @@ public static class Program
         services.AddSingleton<IBlogPostFactory, BlogPostFactory>();
         services.AddSingleton<ILoggingInterop, LoggingInterop>();
         services.AddSingleton<IUtterancesInterop, UtterancesInterop>();
+        services.AddSingleton<IBlogPostsInterop, BlogPostsInterop>();
         services.AddScoped<ILiveReloadService, LiveReloadService>();
 
         // The browser console provider takes the place of the default console one, so nothing

@@ -7,5 +7,12 @@ window.blog = {
                 return;
             element.style.height = event.data.height + 'px';
         });
+    },
+
+    // Highlights with highlight.js the code blocks that it has not highlighted yet.
+    renderHighlight: function () {
+        document.querySelectorAll('pre code:not(.hljs)').forEach(function (block) {
+            hljs.highlightElement(block);
+        });
     }
 };

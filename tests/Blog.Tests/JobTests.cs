@@ -72,6 +72,14 @@ public class JobTests : BlogContext
     }
 
     [Fact]
+    public void RenderedPostAsksForCodeHighlighting()
+    {
+        RenderAt("/post/0009-post");
+
+        Assert.NotEmpty(JSInterop.Invocations["blog.renderHighlight"]);
+    }
+
+    [Fact]
     public void UnknownAddressAndBrokenPostEndOnTheNotFoundPage()
     {
         Assert.Contains("Error 404", RenderAt("/no/such/page").Markup);
