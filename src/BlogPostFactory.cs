@@ -35,10 +35,11 @@ namespace Blog
                 return blogPost;
 
             // Position of the closing "---", searched after the opening one, e.g. "---\ntitle:
-            // x\n---\nbody" gives 13.
-            var separatorEndIndex = IsFrontMatterSeparator(markdownSpan)
-                ? markdownSpan.Slice(3, markdown.Length - 3).IndexOf("---", StringComparison.Ordinal) + 3
-                : 0;
+            // x\n---\nbody" gives 13; without a closing one there is no front matter and it is 0.
+            var closingIndex = IsFrontMatterSeparator(markdownSpan)
+                ? markdownSpan.Slice(3, markdown.Length - 3).IndexOf("---", StringComparison.Ordinal)
+                : -1;
+            var separatorEndIndex = closingIndex < 0 ? 0 : closingIndex + 3;
 
             if (separatorEndIndex > 0 && separatorEndIndex < markdownSpan.Length)
             {

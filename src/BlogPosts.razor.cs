@@ -146,13 +146,13 @@ namespace Blog
                 var links = await GetPostLinksAsync().ConfigureAwait(false);
 
                 // Links are sorted newest first by the four-character prefix of the file name; a
-                // name that does not start with a number sorts last with 9999 only if it is at
-                // least four characters long, since a shorter name makes the slice throw.
+                // name that does not start with a number, or is shorter than four characters, gets
+                // 9999 and so sorts first.
                 _links = links
                     .Select(x => new PagedPostLink
                     {
                         Filename = x.Trim().TrimEnd(".md", StringComparison.OrdinalIgnoreCase),
-                        Order = int.TryParse(x[..4], out var order) ? order : 9999
+                        Order = x.Length >= 4 && int.TryParse(x[..4], out var order) ? order : 9999
                     })
                     .OrderByDescending(x => x.Order)
                     .ToArray();
@@ -195,19 +195,23 @@ namespace Blog
                 return;
             }
 
-            _pageContent = new List<Post>(OnPage);
+            // The list and page are kept locally, so a load that is overtaken by a change of page
+            // still fills and caches only its own page.
+            var page = Page;
+            var pageContent = _pageContent = new List<Post>(OnPage);
 
             // Each post is rendered as soon as it arrives instead of waiting for the whole page,
             // so cards appear one by one.
             await foreach (var post in GetBlogPostsAsync(startIndex..endIndex).ConfigureAwait(false))
             {
-                _pageContent.Add(post);
+                pageContent.Add(post);
                 StateHasChanged();
             }
 
             // Added only after the whole range has been enumerated; a failed fetch throws before
-            // this, so a partial page is never cached.
-            _pageContentCache.Add(Page, _pageContent);
+            // this, so a partial page is never cached. A second load of the same page stores the
+            // same posts again.
+            _pageContentCache[page] = pageContent;
         }
 
         private async Task<string[]> GetPostLinksAsync()

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Blog;
 using BrowserInterop;
@@ -23,6 +24,7 @@ public class Utterances : ComponentBase
 
     private ElementReference _iframeContainer;
     private string? _token;
+    private bool _resizeSubscribed;
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
@@ -47,15 +49,15 @@ public class Utterances : ComponentBase
     }
 
     /// <summary>
-    /// Builds the iframe URL with values appended as they are, so callers must encode anything that
-    /// may hold reserved URL characters, as Description is encoded by the post page.
+    /// Builds the iframe URL; the page address and the title are encoded here, the other values are
+    /// appended as they are, so callers must encode them, as Description is encoded by the post page.
     /// </summary>
     private string GetUrl()
     {
-        var url = "https://utteranc.es/utterances.html?url=" + _navManager.Uri
+        var url = "https://utteranc.es/utterances.html?url=" + Uri.EscapeDataString(_navManager.Uri)
                                                 + "&origin=" + _navManager.BaseUri
                                                 + "&issue-term=title"
-                                                + "&title=" + IssueTitle
+                                                + "&title=" + Uri.EscapeDataString(IssueTitle)
                                                 + "&repo=" + Repo
                                                 + "&theme=" + Theme
                                                 + "&description=" + Description;
@@ -87,9 +89,11 @@ public class Utterances : ComponentBase
             _token = token ?? "";
             // remove token after authentification
             var js = await _jsRuntime.Window().ConfigureAwait(false);
-            // Cuts from "&utterances" to the end, so the token is only stripped when it is not the
-            // first query parameter, and any parameters after it are dropped too.
+            // Cuts from "&utterances", or "?utterances" when the token is the first query parameter,
+            // to the end, so any parameters after it are dropped too.
             var tokenPartIndex = _navManager.Uri.IndexOf("&utterances");
+            if (tokenPartIndex < 0)
+                tokenPartIndex = _navManager.Uri.IndexOf("?utterances");
             if (tokenPartIndex > 0)
             {
                 var cleanUri = _navManager.Uri.Substring(0, tokenPartIndex);
@@ -99,14 +103,15 @@ public class Utterances : ComponentBase
     }
 
     /// <summary>
-    /// Resize subscription needs the rendered element, so it waits for the first render and runs
-    /// once.
+    /// Resize subscription needs the rendered element, so it waits for the first render with a Repo
+    /// and runs once.
     /// </summary>
     protected override async Task OnAfterRenderAsync(bool firstRender)
     {
         await base.OnAfterRenderAsync(firstRender).ConfigureAwait(false);
-        if (!firstRender)
+        if (_resizeSubscribed || string.IsNullOrWhiteSpace(Repo))
             return;
+        _resizeSubscribed = true;
         await _js.ResizeSubscribeAsync(_iframeContainer).ConfigureAwait(false);
     }
 }

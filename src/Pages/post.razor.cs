@@ -97,8 +97,8 @@ public class Post : ComponentBase
             // Browser caching is disabled so an edited markdown file shows up on the next load.
             using var request = new HttpRequestMessage(HttpMethod.Get, url).SetBrowserRequestCache(BrowserRequestCache.NoCache);
             using var response = await _http.SendAsync(request).ConfigureAwait(false);
-            // The status code is not checked, so an error response body still goes to the factory
-            // as markdown.
+            // An error status, such as a missing file's 404, throws and ends on the not-found page.
+            response.EnsureSuccessStatusCode();
             var markdown = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             return _blogPostFactory.FromMarkdown(markdown, PostName ?? "");
         }

@@ -1,8 +1,10 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Bunit;
@@ -39,6 +41,9 @@ public class BlogContext : BunitContext
 
     public BlogContext()
     {
+        // BlogPosts keeps the post list and loaded pages in static fields; each test starts without them.
+        typeof(BlogPosts).GetField("_links", BindingFlags.NonPublic | BindingFlags.Static)!.SetValue(null, Array.Empty<PagedPostLink>());
+        ((IDictionary)typeof(BlogPosts).GetField("_pageContentCache", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!).Clear();
         JSInterop.Mode = JSRuntimeMode.Loose;
         Program.ConfigureServices(Services, "http://localhost/", new ConfigurationBuilder().Build());
         Services.AddScoped(_ => new HttpClient(new FilesHandler(this)) { BaseAddress = new Uri("http://localhost/") });
@@ -56,7 +61,7 @@ public class BlogContext : BunitContext
             _context.Requests.Add(path);
             return Task.FromResult(_context.Files.TryGetValue(path, out var text)
                 ? new HttpResponseMessage(HttpStatusCode.OK) { Content = new StringContent(text) }
-                : throw new HttpRequestException("No such file: " + path));
+                : new HttpResponseMessage(HttpStatusCode.NotFound) { Content = new StringContent("Not found") });
         }
     }
 }

@@ -39,6 +39,18 @@ public class JobTests : BlogContext
     }
 
     [Fact]
+    public void PostNameShorterThanFourCharactersIsListedAsUnnumbered()
+    {
+        Files["/content.txt"] += "\nab";
+        Files["/markdown/ab.md"] = "Short name";
+
+        var cards = RenderAt("/").FindAll("a.cursor-pointer");
+
+        Assert.Equal(7, cards.Count);
+        Assert.Equal("http://localhost/post/ab", cards[0].GetAttribute("href"));
+    }
+
+    [Fact]
     public void PagingMovesToOlderAndNewerPostsAndKeepsLoadedPages()
     {
         var app = RenderAt("/");
@@ -91,6 +103,9 @@ public class JobTests : BlogContext
         Assert.Equal("Blog.Pages.Post", critical.Arguments[0]);
         Assert.Equal("Can't show post with name: \"broken\"", critical.Arguments[1]);
         Assert.Contains("Error 404", app.Markup);
+
+        navigation.NavigateTo("/post/missing");
+        Assert.Equal("http://localhost/notfound", navigation.Uri);
     }
 
     [Fact]
@@ -99,11 +114,19 @@ public class JobTests : BlogContext
         var app = RenderAt("/post/0009-post?a=1&utterances=abc");
 
         var source = app.Find("iframe.utterances-frame").GetAttribute("src")!;
-        Assert.StartsWith("https://utteranc.es/utterances.html?url=http://localhost/post/0009-post?a=1&utterances=abc&origin=http://localhost/&issue-term=title&title=Post 9&repo=janedoe-blog/janedoe-blog.github.io&theme=github-light&description=", source);
+        Assert.StartsWith("https://utteranc.es/utterances.html?url=http%3A%2F%2Flocalhost%2Fpost%2F0009-post%3Fa%3D1%26utterances%3Dabc&origin=http://localhost/&issue-term=title&title=Post%209&repo=janedoe-blog/janedoe-blog.github.io&theme=github-light&description=", source);
         Assert.EndsWith("&token=abc", source);
         var replace = JSInterop.Invocations["history.replaceState"].Single();
         Assert.Equal(new object?[] { null, "Post 9", "http://localhost/post/0009-post?a=1" }, replace.Arguments);
         Assert.Single(JSInterop.Invocations["blog.utterancesResizeSubscribe"]);
+
+        RenderAt("/post/0009-post?utterances=abc"); // the token as the first query parameter
+        Assert.Equal("http://localhost/post/0009-post", JSInterop.Invocations["history.replaceState"][1].Arguments[2]);
+
+        var comments = Render<Utterances>(); // no Repo yet: nothing to follow
+        Assert.Equal(2, JSInterop.Invocations["blog.utterancesResizeSubscribe"].Count);
+        comments.Render(parameters => parameters.Add(p => p.Repo, "janedoe-blog/comments"));
+        Assert.Equal(3, JSInterop.Invocations["blog.utterancesResizeSubscribe"].Count);
     }
 
     [Fact]

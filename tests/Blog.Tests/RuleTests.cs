@@ -24,6 +24,10 @@ public class BlogPostFactoryTests
         var post = _factory.FromMarkdown("---\ntitle: Hello\n---\nTeaser\n<!-- </SPOILER> -->\nRest", "x");
 
         Assert.Equal("<p>Teaser</p>\n", post.DescriptionHtml);
+
+        var unclosed = _factory.FromMarkdown("---\ntitle: Hello\nTeaser\n<!-- </SPOILER> -->\nRest", "x");
+        Assert.Equal("", unclosed.Title);
+        Assert.Equal(_factory.FromMarkdown("---\ntitle: Hello\nTeaser\n", "x").Html, unclosed.DescriptionHtml);
     }
 
     [Fact]
