@@ -11,7 +11,7 @@ namespace Blog
         [Inject] private ILiveReloadService _liveReload { get; set; } = default!;
         [Inject] private IOptions<AppSettings> _appSettingsOpt { get; set; } = default!;
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // The check runs on every render, so StartWatchAsync is called again each time this
             // component re-renders while enabled.

@@ -1,4 +1,3 @@
-using System;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
@@ -24,7 +23,7 @@ public class Index : ComponentBase
         builder.AddAttribute(4, "OnPage", 7);
         builder.AddAttribute(5, "Page", Page);
         builder.AddAttribute(6, "PageChanged", EventCallback.Factory.Create<int>(this,
-            EventCallbackFactoryExtensions.CreateWithoutStateHasChanged<int>(EventCallback.Factory, new Action<int>(OnPageChanged))));
+            EventCallback.Factory.CreateWithoutStateHasChanged<int>(OnPageChanged)));
         builder.CloseComponent();
         builder.AddMarkupContent(7, "\r\n");
         builder.CloseElement();
