@@ -44,9 +44,9 @@ namespace Blog
             if (separatorEndIndex > 0 && separatorEndIndex < markdownSpan.Length)
             {
                 // The YAML text includes the opening "---" and stops before the closing one.
-                var yamlSpan = markdown.Substring(0, separatorEndIndex);
+                var yamlText = markdown.Substring(0, separatorEndIndex);
                 // there is front matter :)
-                _serializer.Deserialize(yamlSpan, blogPost);
+                _serializer.Deserialize(yamlText, blogPost);
             }
 
             // Text before this marker becomes the teaser; case is ignored.

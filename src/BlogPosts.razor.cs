@@ -29,7 +29,7 @@ namespace Blog
         [Parameter] public string NextText { get; set; } = "Next →";
 
         private List<Post> _pageContent = new();
-        private int pageCount;
+        private int lastPage;
         private int startIndex, endIndex;
 
         private static PagedPostLink[] _links = Array.Empty<PagedPostLink>();
@@ -160,10 +160,10 @@ namespace Blog
         }
 
         // If there are more elements after the elements on our current $Page
-        private bool HasPrevious => pageCount > Page;
+        private bool HasPrevious => lastPage > Page;
 
         // If there are elements before our $Page
-        private bool HasNext => Page > 0 && pageCount > 0;
+        private bool HasNext => Page > 0 && lastPage > 0;
 
         protected override async Task OnParametersSetAsync()
         {
@@ -174,13 +174,13 @@ namespace Blog
             // Page indices count down from the newest: with 7 links and OnPage 3 this gives
             // ceil(7/3)-1 = 2, the highest page index, not the page total. OnPage of 0 divides by
             // zero here.
-            pageCount = (int)Math.Ceiling((double)_links.Length / OnPage) - 1;
+            lastPage = (int)Math.Ceiling((double)_links.Length / OnPage) - 1;
             // Clamped to the last link so a Page past the end still yields a valid start; with 7
             // links, OnPage 3 and Page 2 the range is [6..7).
             startIndex = Math.Min((int)Math.Floor(Page * (double)OnPage), _links.Length - 1);
             endIndex = Math.Min((Page * OnPage) + OnPage, _links.Length);
 
-            _logger.LogInformation("Showing range [{startIndex}..{endIndex}) on page {Page} / {PageCount}", startIndex, endIndex, Page, pageCount);
+            _logger.LogInformation("Showing range [{startIndex}..{endIndex}) on page {Page} / {LastPage}", startIndex, endIndex, Page, lastPage);
             
             if (_links.Length == 0)
             {
