@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Blog.Tests;
 
-public class JobTests : BlogContext
+public class AppTests : BlogContext
 {
     private IRenderedComponent<App> RenderAt(string address)
     {
@@ -132,11 +132,11 @@ public class JobTests : BlogContext
     [Fact]
     public void EveryKindOfLoggerWritesToTheBrowserConsoleAtItsLevel()
     {
-        Services.GetRequiredService<ILogger<JobTests>>().LogInformation("Hello {Name}", "reader");
-        Services.GetRequiredService<IEventLogger<JobTests>>().DebugEvent("Loaded", new { Count = 2 });
+        Services.GetRequiredService<ILogger<AppTests>>().LogInformation("Hello {Name}", "reader");
+        Services.GetRequiredService<IEventLogger<AppTests>>().DebugEvent("Loaded", new { Count = 2 });
         Services.GetRequiredService<ILoggerFactory>().CreateLogger("Factory").LogWarning("Careful");
 
-        Assert.Equal(new object?[] { "Blog.Tests.JobTests", "Hello reader" }, JSInterop.Invocations["console.info"].Single().Arguments);
+        Assert.Equal(new object?[] { "Blog.Tests.AppTests", "Hello reader" }, JSInterop.Invocations["console.info"].Single().Arguments);
         var debug = JSInterop.Invocations["console.debug"].Single().Arguments;
         Assert.Equal("Loaded", debug[1]);
         Assert.Equal(2, ((System.Collections.Generic.IReadOnlyDictionary<string, object>)debug[2]!)["Count"]);
